@@ -113,6 +113,7 @@ namespace DebugViewer
 
 						command = commands.AddNamedCommand(addInInstance, "DebugViewer", "Enhanced QuickWatch", "Enhanced QuickWatch", true, 1019, ref contextGUIDS, 
 							(int)vsCommandStatus.vsCommandStatusSupported | (int)vsCommandStatus.vsCommandStatusEnabled);
+						HotKey(command);
 
 						//Tools Menu
 						CommandBar toolsCommonMenuBar = commandBars["Tools"];
@@ -510,7 +511,7 @@ namespace DebugViewer
 			try
 			{
 				nLine = int.Parse(line);
-				strFile = file.Split(':')[0] + ":" + file.Split(':')[1];
+				strFile = file.Substring(0, file.LastIndexOf(':'));
 				EnvDTE.ProjectItem item = applicationObject.Solution.FindProjectItem(strFile);
 				if (item == null)
 				{

@@ -63,7 +63,7 @@ namespace XmlVisualizer.UI.ScintillaControls
 				NativeMethods.Win32.Constants.WS_VISIBLE;
 			createParams.ExStyle = NativeMethods.Win32.Constants.WS_EX_CLIENTEDGE;
 
-			CreateHandle(createParams);
+			AssignHandle(NativeMethods.Win32.CreateWindowEx((uint)createParams.ExStyle, createParams.ClassName, createParams.Caption, (uint)createParams.Style, createParams.X, createParams.Y, createParams.Width, createParams.Height, createParams.Parent, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero));
 		}
 
 		/// <summary>
