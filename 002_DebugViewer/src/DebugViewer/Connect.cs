@@ -436,7 +436,7 @@ namespace DebugViewer
 							try
 							{
 								XmlDocument doc = new XmlDocument();
-								doc.LoadXml(strSelectAllValuesEvaluation);
+								doc.LoadXml(SerializableException.CleanString(strSelectAllValuesEvaluation));
 								bXML = true;
 							}
 							catch
