@@ -909,7 +909,7 @@ namespace QuaviVia.DataViewer
 			ExceptionTextBox.Text = "";
 			ErrorTxtBox.Text= "";
 			
-			foreach (TabPage page in DataSetTabControl.TabPages) 
+			foreach (TabPage page in new ArrayList(DataSetTabControl.TabPages)) 
 			{
 				if (page.Name != null && page.Name != "SchemaTreeView" && page.Name != "SchemaTab")
 					DataSetTabControl.TabPages.Remove(page);
