@@ -43,13 +43,9 @@ namespace EnvDTE
 			{
 				return new Expression(expressionText, new Evaluator(expressionText, _variables).Evaluate());
 			}
-			catch (TargetInvocationException e)
-			{
-				return new Expression(expressionText, e.InnerException.Message);
-			}
 			catch (Exception e)
 			{
-				return new Expression(expressionText, e.Message);
+				return Expression.Failure(expressionText, e);
 			}
 		}
 	}
@@ -143,14 +139,18 @@ namespace EnvDTE
 			{
 				return new Expression(name, Evaluator.Member(_value, name));
 			}
-			catch (TargetInvocationException e)
-			{
-				return new Expression(name, e.InnerException.Message);
-			}
 			catch (Exception e)
 			{
-				return new Expression(name, e.Message);
+				return Failure(name, e);
 			}
+		}
+
+		/// <summary>
+		/// The expression whose evaluation failed: the failure of a called member, else the evaluator's.
+		/// </summary>
+		internal static Expression Failure(string name, Exception e)
+		{
+			return new Expression(name, (e is TargetInvocationException ? e.InnerException : e).Message);
 		}
 	}
 
