@@ -49,6 +49,7 @@ namespace EnhancedQuickWatch.Tests
 				viewer.DisplayXMLFile(People);
 
 				Assert.Contains("<Name>Ada Lovelace</Name>", Box(viewer, "xmlTxtBox"));
+				Assert.StartsWith("<?xml version=\"1.0\" encoding=\"utf-8\"?>" + Environment.NewLine + "<People>" + Environment.NewLine + "  <Person>", Box(viewer, "xmlTxtBox"));
 				Assert.Contains("xs:schema", Box(viewer, "schemaText"));
 				Assert.Equal("People", Reflect.Field<TreeView>(viewer, "XmlTreeView").Nodes[0].Text);
 				Assert.StartsWith("xs:schema", Reflect.Field<TreeView>(viewer, "SchemaTreeViewTree").Nodes[0].Text);

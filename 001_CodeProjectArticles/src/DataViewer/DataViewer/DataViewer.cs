@@ -1025,7 +1025,7 @@ namespace QuaviVia.DataViewer
 				reader.XmlResolver = null;
 				XmlTextWriter writer = new XmlTextWriter(stringWriter); 
 				writer.Formatting = System.Xml.Formatting.Indented;
-				while (reader.Read())
+				while (!reader.EOF)
 				{
 					writer.WriteNode(reader,false);
 				}
