@@ -152,6 +152,8 @@ namespace EnhancedQuickWatch.Tests
 			DataViewer viewer = Exec(new ConnectTests().Start(document, variable, false));
 
 			Assert.Equal("Person ( 3 )", DataSetTab(viewer).Text);
+			if (variable == "row")
+				Assert.True(((EnhancedGrid)DataSetTab(viewer).Controls[0]).grid.IsSelected(0));
 			Assert.Contains("<City>Teignmouth</City>", Box(viewer, "xmlTxtBox"));
 			Assert.StartsWith("Variable Name : " + variable + " <<==>> Type : {System.Data.Data", Text(viewer, "objectInfo"));
 		}

@@ -338,7 +338,7 @@ namespace DebugViewer
 							switch (strSourceType)
 							{
 								case LangCSharp:
-									strRowEvaluation = GetEvaluationExpression(TypeInteger, strSelectedObject, ".rowID", strSourceType);
+									strRowEvaluation = GetEvaluationExpression(TypeDataRow, strSelectedObject, ".rowID", strSourceType);
 									break;
 
 								case LangVB:
