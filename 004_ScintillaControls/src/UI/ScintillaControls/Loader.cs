@@ -29,7 +29,7 @@ namespace XmlVisualizer.UI.ScintillaControls
 
 				if (!File.Exists(path))
 				{
-					path = Path.Combine(GetCommonApplicationDataFolder(), library);
+					path = Path.Combine(GetLocalApplicationDataFolder(), library);
 
 					if (!File.Exists(path))
 					{
@@ -135,12 +135,12 @@ namespace XmlVisualizer.UI.ScintillaControls
 		}
 
 		/// <summary>
-		/// Gets the common application data folder.
+		/// Gets the application data folder of the current user, which no other user can write to.
 		/// </summary>
 		/// <returns></returns>
-		static String GetCommonApplicationDataFolder()
+		static String GetLocalApplicationDataFolder()
 		{
-			return Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), GetCompanyName()),
+			return Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), GetCompanyName()),
 				GetProductName());
 		}
 

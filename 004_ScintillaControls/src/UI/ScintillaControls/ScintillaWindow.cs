@@ -75,7 +75,10 @@ namespace XmlVisualizer.UI.ScintillaControls
 				DestroyHandle();
 
 			if (_hModuleScilexer != IntPtr.Zero)
+			{
 				NativeMethods.Win32.FreeLibrary(_hModuleScilexer);
+				_hModuleScilexer = IntPtr.Zero;
+			}
 
 			_parent = null;
 		}

@@ -389,6 +389,8 @@ namespace XmlVisualizer.UI.ScintillaControls
 			// Pass on the focus to the Scintilla editor window.
 			if (_sciWindow != null)
 				_sciWindow.Message(Cmd.SCI_GRABFOCUS, 0, 0);
+
+			base.OnGotFocus(e);
 		}
 		#endregion
 
