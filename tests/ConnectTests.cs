@@ -32,7 +32,7 @@ namespace EnhancedQuickWatch.Tests
 		private Connect Start(string document, string variable, bool select)
 		{
 			bool debugging = variable != null;
-			_dte = new _DTE(new Debugger(debugging ? dbgDebugMode.dbgBreakMode : dbgDebugMode.dbgDesignMode, Debugged.Variables(Sample("People.xml"))));
+			_dte = new _DTE(new Debugger(debugging ? dbgDebugMode.dbgBreakMode : dbgDebugMode.dbgDesignMode, Debugged.Variables(Sample("People.xml")), document));
 			TextSelection selection = (TextSelection)_dte.Open(Sample(document)).Selection;
 			if (debugging)
 			{
@@ -171,11 +171,12 @@ namespace EnhancedQuickWatch.Tests
 		}
 
 		[Theory]
-		[InlineData("document")]
-		[InlineData("special")]
-		public void ExecOnAnXmlDocumentOrTheSpecialObjectShowsItsXml(string variable)
+		[InlineData("Debugged.cs", "document")]
+		[InlineData("Debugged.cs", "special")]
+		[InlineData("Debugged.vb", "special")]
+		public void ExecOnAnXmlDocumentOrTheSpecialObjectShowsItsXml(string document, string variable)
 		{
-			DataViewer viewer = Exec(variable);
+			DataViewer viewer = Exec(new ConnectTests().Start(document, variable, false));
 
 			Assert.Equal(1, MainTab(viewer));
 			Assert.Contains("<Name>Charles Babbage</Name>", Box(viewer, "xmlTxtBox"));
@@ -249,7 +250,7 @@ namespace EnhancedQuickWatch.Tests
 				deep = new Exception("level " + depth, deep);
 			Hashtable variables = new Hashtable();
 			variables["deep"] = deep;
-			built = SerializableException.BuildExceptionFromExpression(new Debugger(dbgDebugMode.dbgBreakMode, variables).GetExpression("((Exception)deep)", true, -1), 0);
+			built = SerializableException.BuildExceptionFromExpression(new Debugger(dbgDebugMode.dbgBreakMode, variables, "Debugged.cs").GetExpression("((Exception)deep)", true, -1), 0);
 			for (int depth = 1; depth < 10; depth++)
 				built = built.InnerException;
 			Assert.Equal("level 10", built.Message);

@@ -12,5 +12,6 @@ Public Class Debugged
 		Dim document As New XmlDocument()
 		document.Load(args(0))
 		Dim report As New DevEnv.Report(table)
+		Dim special As New Unknown.Shared.BDO.SpecialObject(document.OuterXml)
 	End Sub
 End Class

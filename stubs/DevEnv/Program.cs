@@ -27,7 +27,7 @@ namespace DevEnv
 			}
 
 			bool debugging = args.Length > 2;
-			Debugger debugger = new Debugger(debugging ? dbgDebugMode.dbgBreakMode : dbgDebugMode.dbgDesignMode, Debugged.Variables(args[1]));
+			Debugger debugger = new Debugger(debugging ? dbgDebugMode.dbgBreakMode : dbgDebugMode.dbgDesignMode, Debugged.Variables(args[1]), args[0]);
 			_DTE dte = new _DTE(debugger);
 			dte.LineSelected += new EventHandler(dte_LineSelected);
 

@@ -22,11 +22,16 @@ namespace EnvDTE
 	{
 		private dbgDebugMode _currentMode;
 		private IDictionary _variables;
+		private bool _basic;
 
-		public Debugger(dbgDebugMode currentMode, IDictionary variables)
+		/// <summary>
+		/// The debugger evaluates in the language of the source file it is stopped in: VB for a .vb file, else C#.
+		/// </summary>
+		public Debugger(dbgDebugMode currentMode, IDictionary variables, string sourceFile)
 		{
 			_currentMode = currentMode;
 			_variables = variables;
+			_basic = sourceFile.ToLower().EndsWith(".vb");
 		}
 
 		public dbgDebugMode CurrentMode
@@ -35,13 +40,13 @@ namespace EnvDTE
 		}
 
 		/// <summary>
-		/// Evaluates C# casts "((T)x)", VB "ctype(x, T)", fields, properties and parameterless calls.
+		/// Evaluates C# casts "((T)x)" or, in VB, "ctype(x, T)", fields, properties and parameterless calls.
 		/// </summary>
 		public Expression GetExpression(string expressionText, bool useAutoExpandRules, int timeout)
 		{
 			try
 			{
-				return new Expression(expressionText, new Evaluator(expressionText, _variables).Evaluate());
+				return new Expression(expressionText, new Evaluator(expressionText, _variables, _basic).Evaluate());
 			}
 			catch (Exception e)
 			{
@@ -187,11 +192,13 @@ namespace EnvDTE
 		private string _text;
 		private int _position = 0;
 		private IDictionary _variables;
+		private bool _basic;
 
-		public Evaluator(string text, IDictionary variables)
+		public Evaluator(string text, IDictionary variables, bool basic)
 		{
 			_text = text;
 			_variables = variables;
+			_basic = basic;
 		}
 
 		public object Evaluate()
@@ -286,20 +293,20 @@ namespace EnvDTE
 			return value;
 		}
 
-		// primary := '(' [ '(' type ')' ] chain ')' | 'ctype' '(' chain ',' type ')' | variable
+		// primary := '(' [ '(' type ')' ] chain ')' | 'ctype' '(' chain ',' type ')' | variable; the cast in C#, ctype in VB
 		private object Primary()
 		{
 			if (Peek() == '(')
 			{
 				_position++;
-				Type castType = CastType();
+				Type castType = _basic ? null : CastType();
 				object value = Chain();
 				Expect(')');
 				return castType == null ? value : Cast(value, castType);
 			}
 
 			string name = Name();
-			if (String.Compare(name, "ctype", true) == 0 && Peek() == '(')
+			if (_basic && String.Compare(name, "ctype", true) == 0 && Peek() == '(')
 			{
 				Expect('(');
 				object value = Chain();

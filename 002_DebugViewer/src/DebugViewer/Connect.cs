@@ -303,8 +303,8 @@ namespace DebugViewer
 				strBillToStringEvaluation = GetEvaluationExpression(TypeObject, strSelectedObject, ".ToString()", strSourceType);
 				strBillToXmlEvaluation = GetEvaluationExpression(TypeObject, strSelectedObject, ".ToXml()", strSourceType);
 
-				innerData = "((object) " + strSelectedObject + ".ToXml() ).ToString()";
-				typeName = strSelectedObject;
+				innerData = GetEvaluationExpression(TypeObject, strSelectedObject + ".ToXml()", ".ToString()", strSourceType);
+				typeName = strSelectedObject + ".GetType().FullName";
 
 				dataSetExpression = dbg.GetExpression(strDataSetEvaluation, false, 500);
 				dataTableExpression = dbg.GetExpression(strDataTableEvaluation, false, 500);
@@ -395,7 +395,7 @@ namespace DebugViewer
 						if (strSelectAllValuesEvaluation.IndexOf("Unknown.Shared.BDO.Object.ToXml()") >= 0)//SpecialObjectTest
 						{
 							_DatasetWatchFrm.DisplayException(strSelectAllValuesEvaluation);
-							_DatasetWatchFrm.DisplayExceptionInViewer(BuildException("(bill.ToXml())", dbg, _DatasetWatchFrm));
+							_DatasetWatchFrm.DisplayExceptionInViewer(BuildException("(" + strSelectedObject + ".ToXml())", dbg, _DatasetWatchFrm, strSourceType));
 						}
 						else
 							_DatasetWatchFrm.DisplaySpecialObject(strSelectAllValuesEvaluation);
@@ -409,7 +409,7 @@ namespace DebugViewer
 					{
 						strSelectAllValuesEvaluation = finalValueExpression.Value;
 						_DatasetWatchFrm.DisplayException(strSelectAllValuesEvaluation);
-						_DatasetWatchFrm.DisplayExceptionInViewer(BuildException(strSelectedObject, dbg, _DatasetWatchFrm));
+						_DatasetWatchFrm.DisplayExceptionInViewer(BuildException(strSelectedObject, dbg, _DatasetWatchFrm, strSourceType));
 					}
 				}
 				else if (bShowXML)
@@ -462,7 +462,7 @@ namespace DebugViewer
 
 				finalValueExpression = dbg.GetExpression(typeName, true, 500);
 				string strTotalText;
-				strTotalText = "Variable Name : " + strSelectedObject + " <<==>> Type : " + finalValueExpression.Value;
+				strTotalText = "Variable Name : " + strSelectedObject + " <<==>> Type : {" + finalValueExpression.Value.Replace("\"", string.Empty) + "}";
 				_DatasetWatchFrm.DisplayObjectType(strTotalText);
 				_DatasetWatchFrm.Show();
 
@@ -482,10 +482,10 @@ namespace DebugViewer
 
 		}
 
-		private SerializableException BuildException(string str, Debugger debugger, DataViewer viewer)
+		private SerializableException BuildException(string str, Debugger debugger, DataViewer viewer, string sourceType)
 		{
 			Expression expr;
-			expr = expr = debugger.GetExpression("((Exception)" + str + ")", true, -1);
+			expr = expr = debugger.GetExpression(GetEvaluationExpression(TypeException, str, null, sourceType), true, -1);
 
 			if (!ExpressionHasError(expr, null, str))
 			{
@@ -518,7 +518,8 @@ namespace DebugViewer
 					applicationObject.ExecuteCommand("File.OpenFile", strFile);
 					item = applicationObject.Solution.FindProjectItem(strFile);
 				}
-				item.Open(EnvDTE.Constants.vsViewKindPrimary).Activate();
+				if (item != null)
+					item.Open(EnvDTE.Constants.vsViewKindPrimary).Activate();
 				TextSelection sel = (TextSelection)applicationObject.ActiveDocument.Selection;
 				sel.StartOfDocument(false);
 				sel.MoveToLineAndOffset(nLine, nColumn, false);
@@ -585,7 +586,7 @@ namespace DebugViewer
 
 		private void Application_ThreadException(object sender, System.Threading.ThreadExceptionEventArgs e)
 		{
-			MessageBox.Show(string.Concat("Unhandled Exception In AddIn . Ignoring Exception : ", e) != null && e.Exception != null ? e.Exception.ToString() : "");
+			MessageBox.Show(string.Concat("Unhandled Exception In AddIn . Ignoring Exception : ", e != null && e.Exception != null ? e.Exception.ToString() : ""));
 		}
 	}
 }
