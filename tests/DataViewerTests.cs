@@ -93,6 +93,11 @@ namespace EnhancedQuickWatch.Tests
 				Assert.Equal("Number (String) ", grid.DataSource.Columns[0].ColumnName);
 				Assert.Equal(2, Reflect.Field<TabControl>(viewer, "MainTabControl").SelectedIndex);
 				Assert.Equal("", Box(viewer, "ErrorTxtBox"));
+
+				viewer.ClearTabPages();
+				viewer.DisplayDataSet(people.GetXml(), "<xs:schema", "Phone", 0);
+				Assert.Equal("Phone ( 3 )", tabs.SelectedTab.Text);
+				Assert.Contains("Loading XML Without Schema", Box(viewer, "ErrorTxtBox"));
 			}
 		}
 

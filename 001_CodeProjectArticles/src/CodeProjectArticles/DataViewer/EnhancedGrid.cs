@@ -247,6 +247,7 @@ namespace QuaviVia.DataViewer {
 
         private void ApplyFilter( bool showAll ) {
             bool bShow = true;
+            DataView previousView = _view;
 
             bShow = !showAll && ( this.rowStateFilter.SelectedIndex != 0 || this.rowFilterExpression.Text != String.Empty ) ;
             try {					
@@ -270,6 +271,8 @@ namespace QuaviVia.DataViewer {
                 }				
 				
                 grid.DataSource = _view;
+                if ( previousView != null && previousView != _view && previousView != previousView.Table.DefaultView )
+                    previousView.Dispose();
                 if ( FilterChanged != null )
                     FilterChanged( 
                         grid, 

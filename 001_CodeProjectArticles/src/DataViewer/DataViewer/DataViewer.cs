@@ -600,6 +600,14 @@ namespace QuaviVia.DataViewer
                         ds = new DataSet("DATASET");
                         this.ErrorTxtBox.Text += "\n\n==============Errors in Loading Schema ========\n";
                         this.ErrorTxtBox.Text += "Error Loading Schema !! Loading XML Without Schema. \n " + exceptionVal;
+                        try
+                        {
+                            ds.ReadXml(new StringReader(xmlStr));
+                        }
+                        catch (Exception xmlException)
+                        {
+                            this.ErrorTxtBox.Text += "\nError Loading xml into dataset \n " + xmlException;
+                        }
 
 
                     }
@@ -706,8 +714,8 @@ namespace QuaviVia.DataViewer
                 this.ErrorTxtBox.Text += "\n==============Errors in Displaying File========\n";
                 this.ErrorTxtBox.Text += exceptionVal.ToString();
                 this.StringtextBox.Text = xmlStr;
+                this.MainTabControl.SelectedIndex = 0;
             }
-			this.MainTabControl.SelectedIndex = 0;
 		}
 		public void DisplayObjectType(string type)
 		{
@@ -801,7 +809,7 @@ namespace QuaviVia.DataViewer
 
 		private string CreateAttributeList(XmlNode node)
 		{
-			if (node.Attributes.Count == 0) 
+			if (node.Attributes == null || node.Attributes.Count == 0) 
 				return "";
 			
 			string attrStr = "  <<  ";
