@@ -37,9 +37,8 @@ namespace DebugViewer
 				aBindings[0] = "Windows Forms Designer::alt+x+z";
 				command.Bindings = aBindings;
 			}
-			catch (System.Exception ex)
+			catch (System.Exception)
 			{
-				string strMsg = ex.Message;
 			}
 		}
 
@@ -73,12 +72,10 @@ namespace DebugViewer
 		//"
 		private void DebuggerEvents_OnExceptionNotHandled(string ExceptionType, string Name, int Code, string Description, ref dbgExceptionAction ExceptionAction)
 		{
-			string str = "";
 		}
 
 		private void DebuggerEvents_OnExceptionThrown(string ExceptionType, string Name, int Code, string Description, ref dbgExceptionAction ExceptionAction)
 		{
-			string str = "";
 		}
 		public static void DbgExceptionHandler(object sender, UnhandledExceptionEventArgs args)
 		{
@@ -180,7 +177,7 @@ namespace DebugViewer
 			{
 				if (commandName == "DebugViewer.Connect.DebugViewer")
 				{
-					status = (vsCommandStatus)vsCommandStatus.vsCommandStatusSupported | vsCommandStatus.vsCommandStatusEnabled;
+					status = vsCommandStatus.vsCommandStatusSupported | vsCommandStatus.vsCommandStatusEnabled;
 				}
 			}
 		}
@@ -241,10 +238,8 @@ namespace DebugViewer
 				string strXML;
 				string strXMLSchema;
 
-				string strBillToStringEvaluation;
-				string strBillToXmlEvaluation;
-
-				string strBillEvaluation;
+				string strToStringEvaluation;
+				string strToXmlEvaluation;
 
 				string strOuterXml;
 				string innerData;
@@ -288,7 +283,6 @@ namespace DebugViewer
 				strDataSetEvaluation = GetEvaluationExpression(TypeDataSet, strSelectedObject, null, strSourceType);
 				strDataTableEvaluation = GetEvaluationExpression(TypeDataTable, strSelectedObject, ".TableName", strSourceType);
 				strDataRowEvaluation = GetEvaluationExpression(TypeDataRow, strSelectedObject, ".Table.TableName", strSourceType);
-				strBillEvaluation = GetEvaluationExpression(TypeDataRow, strSelectedObject, ".Table.TableName", strSourceType);
 
 				//For Current Data Row
 				string currDataset = GetEvaluationExpression(TypeDataRow, strSelectedObject, ".Table.DataSet", strSourceType);
@@ -300,15 +294,15 @@ namespace DebugViewer
 
 				strOuterXml = GetEvaluationExpression(TypeXmlDoc, strSelectedObject, ".OuterXml", strSourceType);//For XML Doc
 
-				strBillToStringEvaluation = GetEvaluationExpression(TypeObject, strSelectedObject, ".ToString()", strSourceType);
-				strBillToXmlEvaluation = GetEvaluationExpression(TypeObject, strSelectedObject, ".ToXml()", strSourceType);
+				strToStringEvaluation = GetEvaluationExpression(TypeObject, strSelectedObject, ".ToString()", strSourceType);
+				strToXmlEvaluation = GetEvaluationExpression(TypeObject, strSelectedObject, ".ToXml()", strSourceType);
 
 				innerData = GetEvaluationExpression(TypeObject, strSelectedObject + ".ToXml()", ".ToString()", strSourceType);
 				typeName = strSelectedObject + ".GetType().FullName";
 
 				dataSetExpression = dbg.GetExpression(strDataSetEvaluation, false, 500);
 				dataTableExpression = dbg.GetExpression(strDataTableEvaluation, false, 500);
-				dataRowExpression = dbg.GetExpression(strBillEvaluation, false, 500);
+				dataRowExpression = dbg.GetExpression(strDataRowEvaluation, false, 500);
 				exceptionExpression = dbg.GetExpression(strExceptionEvaluation, false, 500);
 				xmlDocExpression = dbg.GetExpression(strXmlDocEvaluation, false, 500);
 				specialObjectExpression = dbg.GetExpression(strSpecialObjectEvaluation, false, 500);
@@ -334,7 +328,7 @@ namespace DebugViewer
 						else
 						{
 							dataSetExpression = dbg.GetExpression(currDataset, true, 500);
-							selectAllValuesExpression = dbg.GetExpression(strBillEvaluation, true, 500);
+							selectAllValuesExpression = dbg.GetExpression(strDataRowEvaluation, true, 500);
 							switch (strSourceType)
 							{
 								case LangCSharp:
@@ -363,7 +357,6 @@ namespace DebugViewer
 				}
 				else
 				{
-					strDataSetEvaluation = strDataSetEvaluation;
 					bDataShown = true;
 				}
 
@@ -404,7 +397,7 @@ namespace DebugViewer
 				}
 				else if (bExceptionShown)
 				{
-					finalValueExpression = dbg.GetExpression(strBillToStringEvaluation, true, 500);
+					finalValueExpression = dbg.GetExpression(strToStringEvaluation, true, 500);
 					if (!ExpressionHasError(finalValueExpression, null, strSelectedObject))
 					{
 						strSelectAllValuesEvaluation = finalValueExpression.Value;
@@ -428,7 +421,7 @@ namespace DebugViewer
 					bool bXML = false;
 					try
 					{
-						finalValueExpression = dbg.GetExpression(strBillToXmlEvaluation, true, 500);
+						finalValueExpression = dbg.GetExpression(strToXmlEvaluation, true, 500);
 						if (!ExpressionHasError(finalValueExpression, null, strSelectedObject))
 						{
 							strSelectAllValuesEvaluation = finalValueExpression.Value;
@@ -451,7 +444,7 @@ namespace DebugViewer
 					}
 					if (!bXML)
 					{
-						finalValueExpression = dbg.GetExpression(strBillToStringEvaluation, true, 500);
+						finalValueExpression = dbg.GetExpression(strToStringEvaluation, true, 500);
 						if (!ExpressionHasError(finalValueExpression, null, strSelectedObject))
 						{
 							strSelectAllValuesEvaluation = finalValueExpression.Value;
@@ -485,7 +478,7 @@ namespace DebugViewer
 		private SerializableException BuildException(string str, Debugger debugger, DataViewer viewer, string sourceType)
 		{
 			Expression expr;
-			expr = expr = debugger.GetExpression(GetEvaluationExpression(TypeException, str, null, sourceType), true, -1);
+			expr = debugger.GetExpression(GetEvaluationExpression(TypeException, str, null, sourceType), true, -1);
 
 			if (!ExpressionHasError(expr, null, str))
 			{
