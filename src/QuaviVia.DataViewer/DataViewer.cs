@@ -49,7 +49,7 @@ namespace QuaviVia.DataViewer
 		private System.Windows.Forms.TabPage stringTab;
 		private System.Windows.Forms.TextBox StringtextBox;
 		private System.Windows.Forms.Panel panelMain;
-		private System.Windows.Forms.OpenFileDialog ofdOpenFileDialiog;
+		private System.Windows.Forms.OpenFileDialog ofdOpenFileDialog;
 		private System.Windows.Forms.TabPage getType;
 		private System.Windows.Forms.TextBox objectInfo;
 		private System.Windows.Forms.MenuItem menuItemSaveAs;
@@ -122,7 +122,7 @@ namespace QuaviVia.DataViewer
             this.menuItem2 = new System.Windows.Forms.MenuItem();
             this.menuItemAbout = new System.Windows.Forms.MenuItem();
             this.panelMain = new System.Windows.Forms.Panel();
-            this.ofdOpenFileDialiog = new System.Windows.Forms.OpenFileDialog();
+            this.ofdOpenFileDialog = new System.Windows.Forms.OpenFileDialog();
             this.MainTabControl.SuspendLayout();
             this.ToStringTab.SuspendLayout();
             this.ObjecttabControl.SuspendLayout();
@@ -513,9 +513,9 @@ namespace QuaviVia.DataViewer
             this.panelMain.Size = new System.Drawing.Size(808, 426);
             this.panelMain.TabIndex = 2;
             // 
-            // ofdOpenFileDialiog
+            // ofdOpenFileDialog
             // 
-            this.ofdOpenFileDialiog.Filter = "Xml Files |*.xml";
+            this.ofdOpenFileDialog.Filter = "Xml Files |*.xml";
             // 
             // DataViewer
             // 
@@ -591,8 +591,8 @@ namespace QuaviVia.DataViewer
                         schemaStr = schemaStr.Replace("\\t", "");
                         schemaStr = schemaStr.Replace("\\n", "");
 
-                        StringReader stream2 = new StringReader(schemaStr);
-                        ds.ReadXmlSchema(stream2);
+                        StringReader strrSchema = new StringReader(schemaStr);
+                        ds.ReadXmlSchema(strrSchema);
                         ds.ReadXml(strrXML);
                     }
                     catch (Exception exceptionVal)
@@ -1070,8 +1070,8 @@ namespace QuaviVia.DataViewer
 
 		private void mnuFileOpen_Click(object sender, System.EventArgs e)
 		{
-			if (ofdOpenFileDialiog.ShowDialog() == DialogResult.OK)
-				DisplayXMLFile(this.ofdOpenFileDialiog.FileName);
+			if (ofdOpenFileDialog.ShowDialog() == DialogResult.OK)
+				DisplayXMLFile(this.ofdOpenFileDialog.FileName);
 		}
 
 		private void mnuFileExit_Click(object sender, System.EventArgs e)
