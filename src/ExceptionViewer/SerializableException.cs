@@ -72,7 +72,7 @@ namespace ExceptionViewer
 		{
 			if (xmlStr == null) return null;
 			StringBuilder retBuilder = new StringBuilder();
-			retBuilder.Append(xmlStr.Trim(new char[] { Convert.ToChar(34) }));
+			retBuilder.Append(xmlStr.Trim(new char[] { '"' }));
 			retBuilder.Replace(@"@""", "");
 			retBuilder.Replace(@"\r\n", "\r\n");
 			retBuilder.Replace(@"\""", "\"");
