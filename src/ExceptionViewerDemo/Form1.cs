@@ -114,8 +114,7 @@ namespace ExceptionViewer
             string appName = Path.GetFileNameWithoutExtension(Application.ExecutablePath);
 
             // Try to get the hints file name from where the executable exists
-            string xmlPathName = Path.GetFileNameWithoutExtension(Application.ExecutablePath);
-            xmlPathName = Path.Combine(appPath, appName) + "_Hints.xml";
+            string xmlPathName = Path.Combine(appPath, appName) + "_Hints.xml";
 
             // If the hints file does not exists, try to get the file name from the parent folder
             if (!File.Exists(xmlPathName))
