@@ -18,12 +18,12 @@ namespace XmlVisualizer.UI.ScintillaControls
 		/// <summary>
 		/// The line number margin is always zero.
 		/// </summary>
-		private const int SC_MARGIN_SYMBOL = 0;
+		private const int LINE_NUMBER_MARGIN = 0;
 
 		/// <summary>
 		/// Margin 1.
 		/// </summary>
-		private const int SC_MARGIN_NUMBER = 1;
+		private const int SYMBOL_MARGIN = 1;
 
 		//The Scintilla Window handle and control functions.
 		private ScintillaWindow _sciWindow = null;
@@ -127,12 +127,12 @@ namespace XmlVisualizer.UI.ScintillaControls
 						(_sciWindow.Message(Cmd.SCI_TEXTWIDTH, IntPtr.Zero, "999999")).ToInt32();
 
 					// Set the margin to contain lines styling.
-					_sciWindow.Message(Cmd.SCI_SETMARGINWIDTHN, SC_MARGIN_SYMBOL, lineNumberMarginWidth);
+					_sciWindow.Message(Cmd.SCI_SETMARGINWIDTHN, LINE_NUMBER_MARGIN, lineNumberMarginWidth);
 				}
 				else
 				{
 					// Set the margin to contain no styling.
-					_sciWindow.Message(Cmd.SCI_SETMARGINWIDTHN, SC_MARGIN_SYMBOL, 0);
+					_sciWindow.Message(Cmd.SCI_SETMARGINWIDTHN, LINE_NUMBER_MARGIN, 0);
 				}
 
 				return;
@@ -348,12 +348,12 @@ namespace XmlVisualizer.UI.ScintillaControls
 		private void SetMarginDefaults()
 		{
 			// Clear margin widths
-			_sciWindow.Message(Cmd.SCI_SETMARGINWIDTHN, SC_MARGIN_SYMBOL, 0);
-			_sciWindow.Message(Cmd.SCI_SETMARGINWIDTHN, SC_MARGIN_NUMBER, 0);
+			_sciWindow.Message(Cmd.SCI_SETMARGINWIDTHN, LINE_NUMBER_MARGIN, 0);
+			_sciWindow.Message(Cmd.SCI_SETMARGINWIDTHN, SYMBOL_MARGIN, 0);
 			_sciWindow.Message(Cmd.SCI_SETMARGINWIDTHN, 2, 0);
 
-			_sciWindow.Message(Cmd.SCI_SETMARGINTYPEN, SC_MARGIN_SYMBOL, 1);
-			_sciWindow.Message(Cmd.SCI_SETMARGINWIDTHN, SC_MARGIN_NUMBER, 0);
+			_sciWindow.Message(Cmd.SCI_SETMARGINTYPEN, LINE_NUMBER_MARGIN, 1);
+			_sciWindow.Message(Cmd.SCI_SETMARGINWIDTHN, SYMBOL_MARGIN, 0);
 			_sciWindow.Message(Cmd.SCI_SETMARGINWIDTHN, 2, 0);
 		}
 
